@@ -113,8 +113,8 @@ public class AchievementManager : MonoBehaviour
 	{
 		if (levelCollection.Completed)
 		{
-			// Collections with identifier None have no achievement ID and only log an error.
-			if (levelCollection.identifier != LevelCollection.Identifier.None)
+			// Collections with identifier Unknown have no achievement ID and only log an error.
+			if (levelCollection.identifier != LevelCollection.Identifier.Unknown)
 			{
 				iO.Social.SubmitAchievementProgress(levelPackLeaderboardId[levelCollection.identifier], 1f);
 				if (levelCollection.identifier != LevelCollection.Identifier.ImpossiballPack)
