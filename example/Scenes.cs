@@ -27,9 +27,9 @@ public static class Scenes
 	{
 		GameObject root = Obj("Loading");
 		Obj("Camera", root).AddComponent<Camera>();
-		GameObject icon = Obj("Icon", root);
-		icon.AddComponent<UISprite>().spriteName = "loading_icon";
-		root.AddComponent<LoadingBar>().iconObject = icon;
+		UISprite icon = Add<UISprite>(root, "Icon");
+		icon.spriteName = "loading_icon";
+		root.AddComponent<LoadingBar>().iconObject = icon.gameObject;
 	}
 
 	static void BuildLevels()
@@ -68,7 +68,7 @@ public static class Scenes
 
 		// Services.
 		GameObject lmObj = Obj("LevelManager");
-		Camera backgroundCamera = Obj("BackgroundCamera", lmObj).AddComponent<Camera>();
+		Camera backgroundCamera = Add<Camera>(lmObj, "BackgroundCamera");
 		backgroundCamera.gameObject.AddComponent<AudioListener>();
 		LevelManager levelManager = lmObj.AddComponent<LevelManager>();
 		levelManager.backgroundCamera = backgroundCamera;
@@ -93,8 +93,7 @@ public static class Scenes
 		musicCollection.sounds = new[] { Sound(music[0], false, 0.6f), Sound(music[1], false, 0.8f), Sound(music[2], false, 0.5f) };
 		MusicManager musicManager = musicObj.AddComponent<MusicManager>();
 		musicManager.musicCollection = musicCollection;
-		musicManager.shuffle = true;
-		musicManager.autoPlay = true;
+		musicManager.shuffle = musicManager.autoPlay = true;
 
 		Obj("LevelTimer").AddComponent<LevelTimer>();
 		BuildInput();
@@ -103,7 +102,7 @@ public static class Scenes
 		GameObject ui = Obj("UI");
 		widgets = ui;
 		GameObject ringItem = Button(null, "Item", "").gameObject;
-		Obj("Icon", ringItem).AddComponent<UISprite>();
+		Add<UISprite>(ringItem, "Icon");
 		Host.MakePrefab(ringItem);
 
 		GameObject mainObj = Menu(ui, "MainMenu");
@@ -117,15 +116,11 @@ public static class Scenes
 		GameObject groupObj = Menu(ui, "LevelGroupMenu");
 		LevelGroupMenu groupMenu = Ring(groupObj.AddComponent<LevelGroupMenu>(), ringItem);
 		groupMenu.backButton = Button(groupObj, "Back", "Back", -300, -250).gameObject;
-		groupMenu.titleLabel = Label(groupObj, "Title", "", 0, 250);
-		groupMenu.captionLabel = Label(groupObj, "Caption", "", 0, 210);
+		Labels(groupMenu, "title", "caption");
 
 		GameObject storeObj = Menu(ui, "StoreMenu");
 		StoreMenu storeMenu = storeObj.AddComponent<StoreMenu>();
-		storeMenu.titleLabel = Label(storeObj, "Title", "", 0, 250);
-		storeMenu.descriptionLabel = Label(storeObj, "Description", "", 0, 200);
-		storeMenu.priceLabel = Label(storeObj, "Price", "", 0, -150);
-		storeMenu.statusLabel = Label(storeObj, "Status", "", 0, -200);
+		Labels(storeMenu, "title", "description", "price", "status");
 		storeMenu.buyButton = Button(storeObj, "Buy", "Buy", 100, -250);
 		storeMenu.restoreButton = Button(storeObj, "Restore", "Restore", 250, -250);
 		storeMenu.backButton = Button(storeObj, "Back", "Back", -300, -250);
@@ -150,49 +145,25 @@ public static class Scenes
 		selectMenu.levelSelectDownButton = Button(selectObj, "Down", null, 300, -100);
 		selectMenu.storeButton = Button(selectObj, "Store", "Store", 300, -250);
 		selectMenu.itemOrigin = Obj("ItemOrigin", selectObj, -200, 0).transform;
-		selectMenu.lockedSprite = Obj("Locked", selectObj, 0, 200).AddComponent<UISprite>();
+		selectMenu.lockedSprite = Add<UISprite>(selectObj, "Locked", 0, 200);
 		selectMenu.lockedSprite.spriteName = "lock_icon";
 		selectMenu.itemPrefab = LevelItem();
-		selectMenu.preferredMusicTrack = music[0];
-		selectMenu.backgroundCamera = backgroundCamera;
-		selectMenu.levelGroupMenu = groupMenu;
-		selectMenu.storeMenu = storeMenu;
-		selectMenu.inGameButtons = inGameButtons;
-		selectMenu.splashMenu = splashMenu;
+		selectMenu.backgroundCamera = backgroundCamera; selectMenu.levelGroupMenu = groupMenu; selectMenu.storeMenu = storeMenu;
+		selectMenu.inGameButtons = inGameButtons; selectMenu.splashMenu = splashMenu; selectMenu.preferredMusicTrack = music[0];
 
 		GameObject pausedObj = Menu(ui, "InGamePauzedMenu");
 		InGamePauzedMenu paused = Ring(pausedObj.AddComponent<InGamePauzedMenu>(), ringItem);
-		paused.numberLabel = Label(pausedObj, "Number", "", -300, 250);
-		paused.titleLabel = Label(pausedObj, "Title", "", 0, 250);
-		paused.captionLabel = Label(pausedObj, "Caption", "", 0, 210);
-		paused.currentTimeLabel = Label(pausedObj, "CurrentTime", "", 300, 100);
-		paused.goldTimeLabel = Label(pausedObj, "GoldTime", "", 300, 0);
-		paused.silverTimeLabel = Label(pausedObj, "SilverTime", "", 300, -40);
-		paused.bronzeTimeLabel = Label(pausedObj, "BronzeTime", "", 300, -80);
-		paused.backgroundCamera = backgroundCamera;
-		paused.splashMenu = splashMenu;
-		paused.inGameButtons = inGameButtons;
-		paused.levelSelectMenu = selectMenu;
-		paused.preferredMusicTrack = music[0];
+		Labels(paused, "number", "title", "caption", "currentTime", "goldTime", "silverTime", "bronzeTime");
+		paused.backgroundCamera = backgroundCamera; paused.splashMenu = splashMenu; paused.inGameButtons = inGameButtons;
+		paused.levelSelectMenu = selectMenu; paused.preferredMusicTrack = music[0];
 
 		GameObject completedObj = Menu(ui, "InGameCompletedMenu");
 		InGameCompletedMenu completed = Ring(completedObj.AddComponent<InGameCompletedMenu>(), ringItem);
-		completed.numberLabel = Label(completedObj, "Number", "", -300, 250);
-		completed.titleLabel = Label(completedObj, "Title", "", 0, 250);
-		completed.captionLabel = Label(completedObj, "Caption", "", 0, 210);
-		completed.elapsedTimeLabel = Label(completedObj, "ElapsedTime", "", 300, 150);
-		completed.currentTimeLabel = Label(completedObj, "CurrentTime", "", 300, 100);
-		completed.goldTimeLabel = Label(completedObj, "GoldTime", "", 300, 0);
-		completed.silverTimeLabel = Label(completedObj, "SilverTime", "", 300, -40);
-		completed.bronzeTimeLabel = Label(completedObj, "BronzeTime", "", 300, -80);
+		Labels(completed, "number", "title", "caption", "elapsedTime", "currentTime", "goldTime", "silverTime", "bronzeTime");
 		completed.everyplayButton = Button(completedObj, "Everyplay", null, 300, -250);
-		completed.awardSprite = Obj("Award", completedObj, -300, 150).AddComponent<UISprite>();
-		completed.backgroundCamera = backgroundCamera;
-		completed.inGameButtons = inGameButtons;
-		completed.levelSelectMenu = selectMenu;
-		completed.storeMenu = storeMenu;
-		completed.splashMenu = splashMenu;
-		completed.preferredMusicTrack = music[0];
+		completed.awardSprite = Add<UISprite>(completedObj, "Award", -300, 150);
+		completed.backgroundCamera = backgroundCamera; completed.inGameButtons = inGameButtons; completed.levelSelectMenu = selectMenu;
+		completed.storeMenu = storeMenu; completed.splashMenu = splashMenu; completed.preferredMusicTrack = music[0];
 
 		GameObject controlsObj = Menu(ui, "ControlsSelectionMenu");
 		ControlsSelectionMenu controls = controlsObj.AddComponent<ControlsSelectionMenu>();
@@ -203,28 +174,20 @@ public static class Scenes
 
 		GameObject infoObj = Menu(ui, "InfoMenu");
 		InfoMenu info = infoObj.AddComponent<InfoMenu>();
-		info.dragPanel = Obj("Panel", infoObj).AddComponent<UIDraggablePanel>();
+		info.dragPanel = Add<UIDraggablePanel>(infoObj, "Panel");
 		info.infoLabel = Label(info.dragPanel.gameObject, "Text", "");
 		info.infoText = Resources.Load("Info") as TextAsset;
 		info.backButton = Button(infoObj, "Back", "Back", -300, -250);
 		info.mainMenu = mainMenu;
 
-		mainMenu.levelGroupMenu = groupMenu;
-		mainMenu.controlsMenu = controls;
-		mainMenu.infoMenu = info;
-		groupMenu.mainMenu = mainMenu;
-		groupMenu.levelSelectMenu = selectMenu;
-		groupMenu.storeMenu = storeMenu;
-		inGameButtons.inGamePauzedMenu = paused;
-		inGameButtons.inGameCompletedMenu = completed;
-		levelManager.splashMenu = splashMenu;
-		levelManager.inGameButtons = inGameButtons;
+		mainMenu.levelGroupMenu = groupMenu; mainMenu.controlsMenu = controls; mainMenu.infoMenu = info;
+		groupMenu.mainMenu = mainMenu; groupMenu.levelSelectMenu = selectMenu; groupMenu.storeMenu = storeMenu;
+		inGameButtons.inGamePauzedMenu = paused; inGameButtons.inGameCompletedMenu = completed;
+		levelManager.splashMenu = splashMenu; levelManager.inGameButtons = inGameButtons;
 
 		// Only the main menu shows at start.
 		foreach (GameObject menu in new[] { groupObj, storeObj, splashObj, buttonsObj, selectObj, pausedObj, completedObj, controlsObj, infoObj })
-		{
 			menu.SetActive(false);
-		}
 	}
 
 	/// <summary>
@@ -236,32 +199,30 @@ public static class Scenes
 		StandardControlScheme standard = obj.AddComponent<StandardControlScheme>();
 		TouchButtons touchButtons = obj.AddComponent<TouchButtons>();
 		touchButtons.buttonStyle = Style();
-		touchButtons.upContent = new GUIContent(new Texture2D("arrow_up", 64, 64));
-		touchButtons.downContent = new GUIContent(new Texture2D("arrow_down", 64, 64));
-		touchButtons.leftContent = new GUIContent(new Texture2D("arrow_left", 64, 64));
-		touchButtons.rightContent = new GUIContent(new Texture2D("arrow_right", 64, 64));
+		touchButtons.upContent = Content("arrow_up"); touchButtons.downContent = Content("arrow_down");
+		touchButtons.leftContent = Content("arrow_left"); touchButtons.rightContent = Content("arrow_right");
 		SwipeControls swipe = obj.AddComponent<SwipeControls>();
 		TiltControlScheme tilt = obj.AddComponent<TiltControlScheme>();
 		SylanoControls2 sylano = obj.AddComponent<SylanoControls2>();
-		sylano.left = new GUIContent(new Texture2D("button_left", 64, 64));
-		sylano.right = new GUIContent(new Texture2D("button_right", 64, 64));
-		sylano.top = new GUIContent(new Texture2D("button_grow", 64, 64));
-		sylano.bottom = new GUIContent(new Texture2D("button_shrink", 64, 64));
+		sylano.left = Content("button_left"); sylano.right = Content("button_right");
+		sylano.top = Content("button_grow"); sylano.bottom = Content("button_shrink");
 		sylano.style = Style();
 		sylano.margin = 10;
 		sylano.leftButtonRect = sylano.rightButtonRect = sylano.topButtonRect = sylano.bottomButtonRect = new Rect(0, 0, 100, 100);
 
 		ControlScheme[] selectable = { touchButtons, swipe, tilt, sylano };
-		standard.helpOverlay = new Texture2D("help_" + standard.GetType().Name, 1024, 768);
-		foreach (ControlScheme scheme in selectable)
-		{
+		foreach (ControlScheme scheme in obj.GetComponents<ControlScheme>())
 			scheme.helpOverlay = new Texture2D("help_" + scheme.GetType().Name, 1024, 768);
-		}
 
 		iO.InputManager manager = obj.AddComponent<iO.InputManager>();
 		manager.standardControlScheme = standard;
 		manager.selectableControlSchemes = selectable;
 		obj.AddComponent<TestControlsGUI>();
+	}
+
+	static GUIContent Content(string texture)
+	{
+		return new GUIContent(new Texture2D(texture, 64, 64));
 	}
 
 	static GUIStyle Style()
@@ -294,7 +255,8 @@ public static class Scenes
 
 		GameObject playerObj = Obj("Player", root);
 		playerObj.tag = "Player";
-		playerObj.AddComponent<Rigidbody>();
+		// The engine stand-in has no contacts with the ground, so the ball is kept from falling.
+		playerObj.AddComponent<Rigidbody>().useGravity = false;
 		playerObj.AddComponent<SphereCollider>();
 		Player player = playerObj.AddComponent<Player>();
 
@@ -305,8 +267,7 @@ public static class Scenes
 		camObj.AddComponent<FollowCam>();
 		camObj.AddComponent<AudioListener>();
 		// The preview is its own camera, so turning it off after a load leaves the main camera on.
-		Obj("Preview", camObj).AddComponent<Camera>();
-		camObj.transform.Find("Preview").gameObject.AddComponent<PreviewCamera>();
+		Add<Camera>(camObj, "Preview").gameObject.AddComponent<PreviewCamera>();
 
 		if (playable)
 		{
@@ -316,7 +277,7 @@ public static class Scenes
 			effects.particles = Obj("Particles", end);
 			effects.particles2 = Obj("Particles2", end);
 			end.AddComponent<End>().completedParticleSystems = new[] { effects.particles.AddComponent<ParticleSystem>(), effects.particles2.AddComponent<ParticleSystem>() };
-			Obj("Music", root).AddComponent<MusicChooser>().preferredMusicTrack = track;
+			Add<MusicChooser>(root, "Music").preferredMusicTrack = track;
 		}
 
 		if (devices != null) devices(root, player, cam);
@@ -327,13 +288,13 @@ public static class Scenes
 	{
 		GameObject spike = Obj("Spike", root, 8, -0.25f);
 		spike.AddComponent<Spike>();
-		Obj("Spike 1", spike, -0.5f, 0).AddComponent<BoxCollider>();
-		Obj("Spike 2", spike, 0.5f, 0).AddComponent<BoxCollider>();
+		Add<BoxCollider>(spike, "Spike 1", -0.5f);
+		Add<BoxCollider>(spike, "Spike 2", 0.5f);
 
-		GameObject net = Obj("Vangnet", root, 10, -20);
-		net.AddComponent<BoxCollider>().size = new Vector3(200, 1, 2);
-		net.GetComponent<BoxCollider>().isTrigger = true;
-		net.AddComponent<Vangnet>();
+		BoxCollider net = Add<BoxCollider>(root, "Vangnet", 10, -20);
+		net.size = new Vector3(200, 1, 2);
+		net.isTrigger = true;
+		net.gameObject.AddComponent<Vangnet>();
 
 		GameObject shapeObj = Obj("Shape", root, 14, -3);
 		shapeObj.AddComponent<MeshFilter>();
@@ -341,16 +302,14 @@ public static class Scenes
 		Shape shape = shapeObj.AddComponent<Shape>();
 		shape.path = new Path(new[] { new Vector3(2, 1), new Vector3(-2, 1), new Vector3(-2, -1), new Vector3(0, -2), new Vector3(2, -1) });
 		ControlPoint curved = shape.path.points[3];
-		curved.Curved = true;
-		curved.Handle1 = new Vector2(-1, -2);
-		curved.Handle2 = new Vector2(1, -2);
-		shape.UpdateMesh();
+		curved.Curved = true; curved.Handle1 = new Vector2(-1, -2); curved.Handle2 = new Vector2(1, -2);
+		shape.UpdateMesh();	// the mesh an editor would have saved
 
 		GameObject sign = Obj("Sign", root, 2, 3);
 		sign.AddComponent<TextMesh>().text = "Play";
 		sign.AddComponent<Localizer>().stringKey = Key.Play;
 
-		Obj("Cloud", root, 5, 8, 5).AddComponent<cloudscript>().cam = cam.transform;
+		Add<cloudscript>(root, "Cloud", 5, 8, 5).cam = cam.transform;
 	}
 
 	static void PortalHop(GameObject root, Player player, Camera cam)
@@ -361,9 +320,7 @@ public static class Scenes
 		a.target = b;
 		b.target = a;
 		Portal(root, "Portal C", 17);
-
-		PortalEffects effects = a.gameObject.AddComponent<PortalEffects>();
-		effects.burstParticles = Obj("Burst", a.gameObject).AddComponent<ParticleSystem>();
+		a.gameObject.AddComponent<PortalEffects>().burstParticles = Add<ParticleSystem>(a.gameObject, "Burst");
 	}
 
 	static Portal Portal(GameObject root, string name, float x)
@@ -371,7 +328,7 @@ public static class Scenes
 		GameObject obj = Obj(name, root, x, 0);
 		obj.AddComponent<SphereCollider>().isTrigger = true;
 		Portal portal = obj.AddComponent<Portal>();
-		portal.flash = Obj("Flash", obj).transform;
+		portal.flash = Obj("Flash", obj).transform;	// scaled by the two curves over the player's distance
 		portal.flashX = new AnimationCurve(new Keyframe(0, 2), new Keyframe(10, 0.5f));
 		portal.flashY = new AnimationCurve(new Keyframe(0, 1.5f), new Keyframe(10, 0.5f));
 		return portal;
@@ -399,13 +356,12 @@ public static class Scenes
 		m.axis = Vector3.forward;
 		m.speed = 45;
 
-		GameObject limit = Obj("Size Limit", root, 17, 0);
-		limit.AddComponent<BoxCollider>().isTrigger = true;
-		limit.AddComponent<LimitPlayerSizeTrigger>().maxScale = 0.8f;
+		BoxCollider limit = Add<BoxCollider>(root, "Size Limit", 17);
+		limit.isTrigger = true;
+		limit.gameObject.AddComponent<LimitPlayerSizeTrigger>().maxScale = 0.8f;
 
-		GameObject ghost = Obj("Ghost Wall", root, 18, 0);
-		ghost.AddComponent<BoxCollider>();
-		ghost.AddComponent<IgnoreCollision>().ToIgnore = player.GetComponent<SphereCollider>();
+		// The player rolls through the ghost wall: an IgnoreCollision pair.
+		Add<BoxCollider>(root, "Ghost Wall", 18).gameObject.AddComponent<IgnoreCollision>().ToIgnore = player.GetComponent<SphereCollider>();
 	}
 
 	static Transform Emitter(GameObject area, string name)
@@ -450,8 +406,7 @@ public static class Scenes
 		sound.clip = clip;
 		sound.defaultVolume = volume;
 		sound.defaultPitch = 1;
-		sound.volumeRange = new Vector2(0.5f, 1);
-		sound.pitchRange = new Vector2(0.9f, 1.1f);
+		sound.volumeRange = new Vector2(0.5f, 1); sound.pitchRange = new Vector2(0.9f, 1.1f);
 		sound.loop = loop;
 		return sound;
 	}
@@ -512,16 +467,30 @@ public static class Scenes
 		LevelSelectMenuItem item = obj.AddComponent<LevelSelectMenuItem>();
 		item.backGroundButton = Button(obj, "Select", null);
 		item.mainButton = Button(obj, "Play", null, 120, 0);
-		item.titleLabel = Label(obj, "Title", "", 0, 40);
-		item.numberLabel = Label(obj, "Number", "", -120, 0);
-		item.captionLabel = Label(obj, "Caption", "", 0, -40);
-		item.awardSprite = Obj("Award", obj, 200, 0).AddComponent<UISprite>();
-		item.outerWheel = Obj("OuterWheel", obj).transform;
-		item.innerWheel = Obj("InnerWheel", obj).transform;
-		item.outerWheel.gameObject.AddComponent<UISprite>().spriteName = "wheel_outer";
-		item.innerWheel.gameObject.AddComponent<UISprite>().spriteName = "wheel_inner";
+		Labels(item, "title", "number", "caption");
+		item.awardSprite = Add<UISprite>(obj, "Award", 200);
+		item.outerWheel = Add<UISprite>(obj, "OuterWheel").transform;
+		item.innerWheel = Add<UISprite>(obj, "InnerWheel").transform;
 		Host.MakePrefab(obj);
 		return item;
+	}
+
+	/// <summary>
+	/// Sets each named UILabel field ("title" sets titleLabel) to a new empty label child named like
+	/// the field ("Title"), as the inspector would link them.
+	/// </summary>
+	static void Labels(MonoBehaviour owner, params string[] fields)
+	{
+		foreach (string field in fields)
+		{
+			UILabel label = Label(owner.gameObject, char.ToUpper(field[0]) + field.Substring(1), "");
+			owner.GetType().GetField(field + "Label").SetValue(owner, label);
+		}
+	}
+
+	static T Add<T>(GameObject parent, string name, float x = 0, float y = 0, float z = 0) where T : Component
+	{
+		return Obj(name, parent, x, y, z).AddComponent<T>();
 	}
 
 	static GameObject Obj(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0)

@@ -89,6 +89,8 @@ public class LocalizeWidget : MonoBehaviour
 		// The label is null when the widget is not a UILabel, and the label.text reads below need
 		// it set.
 		label = temp as UILabel;
+		// The first look keeps the label's untranslated text, which later looks restore.
+		if (originalText == null) originalText = label.text;
 
 		// Labels whose text matches an entry here are marked Key.none so they keep their own text.
 		for(int i = 0; i<exceptions.Length; i++)

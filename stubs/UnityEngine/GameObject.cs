@@ -155,7 +155,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject root in Host.SceneRoots())
 				foreach (GameObject go in root.Hierarchy(true))
-					if (!go.IsMarked() && (go.name == name || (name.Contains("/") && Host.PathOf(go).EndsWith(name.TrimStart('/')))))
+					if (!go.IsMarked() && (go.name == name || (name.Contains("/") && ("/" + Host.PathOf(go)).EndsWith("/" + name.TrimStart('/')))))
 						return go;
 			return null;
 		}
