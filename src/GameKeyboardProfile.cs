@@ -22,7 +22,6 @@ public class GameKeyboardProfile : UnityInputDeviceProfile
 		LowerDeadZone = 0.0f;
 		UpperDeadZone = 1.0f;
 		
-		// Return and Escape both target Action1, so both act as the same confirm action.
 		ButtonMappings = new [] {
 			new InputControlMapping {
 				Handle = "Confirm",			// Confirm: enter button             
@@ -31,7 +30,7 @@ public class GameKeyboardProfile : UnityInputDeviceProfile
 			},
 			new InputControlMapping {
 				Handle = "Cancel",			// Cancel: escape button
-				Target = InControl.InputControlType.Action1,
+				Target = InControl.InputControlType.Action2,
 				Source = KeyCodeButton( UnityEngine.KeyCode.Escape )
 			}
 

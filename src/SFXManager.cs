@@ -60,6 +60,7 @@ public class SFXManager : MonoBehaviour {
 		}
 
 		SFXManager.instance = this;
+		mute = Mute;
 
 		audioSources = new Dictionary<string, AudioSource> ();
 
@@ -74,8 +75,8 @@ public class SFXManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The mute field gates playback; it starts false and only this setter changes it, so a saved
-	/// value takes effect once Mute is set.
+	/// The mute field gates playback; Awake reads the saved value into it and this setter changes
+	/// it.
 	/// </summary>
 	public bool Mute{
 		get{

@@ -145,34 +145,34 @@ public class StoreMenu : MonoBehaviour
 
 	void OnBuy(GameObject obj)
 	{
-		PlaySound("Confirm");
-
-		GameStore gameStore = GameStore.Instance;
-		statusLabel.text = string.Empty;
-
-		if (gameStore == null || !gameStore.CanPurchase())
+		if (StoreAvailable())
 		{
-			statusLabel.text = storeUnavailableText;
-			return;
+			GameStore.Instance.PurchaseProduct(GameStore.Instance.GetProductID(pack));
 		}
-
-		gameStore.PurchaseProduct(gameStore.GetProductID(pack));
 	}
 
 	void OnRestore(GameObject obj)
 	{
-		PlaySound("Confirm");
+		if (StoreAvailable())
+		{
+			GameStore.Instance.RestorePurchases();
+		}
+	}
 
-		GameStore gameStore = GameStore.Instance;
+	/// <summary>
+	/// Plays the confirm sound and clears the status; without a store that can sell, says so.
+	/// </summary>
+	bool StoreAvailable()
+	{
+		PlaySound("Confirm");
 		statusLabel.text = string.Empty;
 
-		if (gameStore == null || !gameStore.CanPurchase())
+		if (GameStore.Instance == null || !GameStore.Instance.CanPurchase())
 		{
 			statusLabel.text = storeUnavailableText;
-			return;
+			return false;
 		}
-
-		gameStore.RestorePurchases();
+		return true;
 	}
 
 	void OnBack(GameObject obj)

@@ -9,7 +9,17 @@ namespace UnityEngine
 		public static void KeyUp(KeyCode k) { Input.Release(k); }
 		public static void SetJoysticks(string[] names) { Input.joysticks = names == null ? new string[0] : (string[])names.Clone(); }
 		/// <summary>Stays until changed.</summary>
-		public static void SetTouches(params Touch[] touches) { Input.touchList = touches == null ? new Touch[0] : (Touch[])touches.Clone(); }
+		public static void SetTouches(params Touch[] touches)
+		{
+			Input.touchList = touches == null ? new Touch[0] : (Touch[])touches.Clone();
+			// The first finger also acts as the mouse, as the engine simulates it from touches.
+			if (Input.touchList.Length == 0) return;
+			Touch t = Input.touchList[0];
+			Vector2 gui = new Vector2(t.position.x, Screen.height - t.position.y);
+			if (t.phase == TouchPhase.Began) Event.Queue(EventType.MouseDown, gui);
+			else if (t.phase == TouchPhase.Moved) Event.Queue(EventType.MouseDrag, gui);
+			else if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) Event.Queue(EventType.MouseUp, gui);
+		}
 		public static void SetGravity(Vector3 g) { Input.gyro.gravity = g; }
 		public static void SetOrientation(DeviceOrientation o) { Input.deviceOrientation = o; }
 

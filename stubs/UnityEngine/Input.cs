@@ -81,6 +81,10 @@ namespace UnityEngine
 			down.Clear();
 			up.Clear();
 			GUILayout.EndFrame();
+			// A touch lasts one frame past its end; one that began or moved is stationary next frame.
+			touchList = System.Array.FindAll(touchList, t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled);
+			for (int i = 0; i < touchList.Length; i++)
+				touchList[i] = new Touch(touchList[i].fingerId, touchList[i].position, Vector2.zero, TouchPhase.Stationary);
 		}
 
 		internal static void Reset()
