@@ -81,11 +81,11 @@ public class Player : MonoBehaviour
 		// Only the start of a grow or a shrink is counted, not every frame of it.
 		if (scaleAxis > 0f && scaleInput <= 0f)
 		{
-			OnGrowStarted();
+			CountScaleStart(GROWCOUNTKEY, true);
 		}
 		else if (scaleAxis < 0f && scaleInput >= 0f)
 		{
-			OnShrinkStarted();
+			CountScaleStart(SHRINKCOUNTKEY, false);
 		}
 
 		torqueInput = torqueAxis;
@@ -158,30 +158,22 @@ public class Player : MonoBehaviour
 		}
 	}
 
-	void OnGrowStarted()
+	/// <summary>
+	/// Adds one to the running total kept under key and passes it to the achievements.
+	/// </summary>
+	void CountScaleStart(string key, bool grow)
 	{
-		int count = PlayerPrefs.GetInt(GROWCOUNTKEY, 0) + 1;
-		PlayerPrefs.SetInt(GROWCOUNTKEY, count);
+		int count = PlayerPrefs.GetInt(key, 0) + 1;
+		PlayerPrefs.SetInt(key, count);
 
-		if (LevelManager.Instance != null)
+		AchievementManager achievementManager = LevelManager.Instance != null ? AchievementManager.GetInstance() : null;
+		if (achievementManager != null)
 		{
-			AchievementManager achievementManager = AchievementManager.GetInstance();
-			if (achievementManager != null)
+			if (grow)
 			{
 				achievementManager.OnPlayerGrow(count);
 			}
-		}
-	}
-
-	void OnShrinkStarted()
-	{
-		int count = PlayerPrefs.GetInt(SHRINKCOUNTKEY, 0) + 1;
-		PlayerPrefs.SetInt(SHRINKCOUNTKEY, count);
-
-		if (LevelManager.Instance != null)
-		{
-			AchievementManager achievementManager = AchievementManager.GetInstance();
-			if (achievementManager != null)
+			else
 			{
 				achievementManager.OnPlayerShrink(count);
 			}
