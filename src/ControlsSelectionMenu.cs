@@ -27,6 +27,9 @@ public class ControlsSelectionMenu : MonoBehaviour
 		// Escape and the back button both go through OnBack.
 		UIEventListener.Get(backButton.gameObject).onClick = OnBack;
 
+		// Forward and Reverse step from the stored scheme.
+		selection = InputManager.Instance.PreferredControlScheme;
+
         for (int i = 0; i < itemButtons.Count; i++)
         {
             UIEventListener.Get(itemButtons[i].gameObject).onClick = OnItemButton;

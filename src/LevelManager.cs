@@ -232,6 +232,9 @@ public class LevelManager : MonoBehaviour
                 LoadLevel(nextLevel);
                 inGameButtons.Enable();
                 inGameButtons.UnPauzeGame();
+
+                MusicChooser musicChooser = (MusicChooser)currentLevelRoot.GetComponentInChildren(typeof(MusicChooser));
+                musicChooser.Initialise();
             };
 
             if (levels.startSplash == null)

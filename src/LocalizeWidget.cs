@@ -230,7 +230,7 @@ public class LocalizeWidget : MonoBehaviour
 	void OnLanguageChanged (LanguageManager thisLanguageManager) 
 	{		
 		if (this.label != null)
-			if (this.enabled)
+			if (this.enabled && this.stringKey != Key.none)
 			{
 				this.UpdateString ();
 			}

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Turns the object about axis at speed degrees per second and starts the "Rotor" loop sound on
-/// Awake.
+/// Start, after the level it replaces has gone with its own "Rotor".
 /// </summary>
 public class Motor : MonoBehaviour
 {
@@ -10,7 +10,7 @@ public class Motor : MonoBehaviour
     public Vector3 axis = Vector3.right;
     public float speed = 1f;
 
-    void Awake()
+    void Start()
     {
         if (SFXManager.Instance != null)
         {

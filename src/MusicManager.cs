@@ -108,10 +108,10 @@ public class MusicManager : MonoBehaviour {
 	{
 		System.Random rng = new System.Random();
 		int n = list.Count;
-		// k is always below n, so for two or more items no element stays at its own index.
+		// k runs from 0 to n, so an element may also stay at its own index.
 		while (n > 1) {
 			n--;
-			int k = rng.Next(n);
+			int k = rng.Next(n + 1);
 			object value = list[k];
 			list[k] = list[n];
 			list[n] = value;

@@ -262,7 +262,7 @@ public class SFXManager : MonoBehaviour {
 			if (engineStarted && !activeAudio.isPlaying) {
 
 				SoundEvent loopClip = soundCollection [loopSoundName];
-				activeAudio.volume = 0;
+				activeAudio.volume = loopClip.defaultVolume;
 				activeAudio.clip = loopClip.clip;
 				activeAudio.pitch = loopClip.defaultPitch;
 				activeAudio.Play ();

@@ -106,11 +106,12 @@ public class StringLocalizer : MonoBehaviour
 	
 	void OnLanguageChanged (LanguageManager thisLanguageManager)
 	{
-		this.SetStringKey ();
-		
 		// Retranslates only once TranslateString has given a text; before that text is null.
 		if (this.text != null)
+		{
+			this.SetStringKey ();
 			this.text = thisLanguageManager.GetTextValue(KeyParser.GetInstance().GetKey(this.stringKey));
+		}
 	}
 
 	void SetStringKey ()

@@ -63,10 +63,10 @@ public class SylanoControls2 : ControlScheme
 		scale = 0;
 		brake = 0;
 		
-		// Only left and right are polled here; top and bottom are read without an Update call, so
-		// their GetButton stays at its initial false.
 		leftButton.Update();
 		rightButton.Update();
+		topButton.Update();
+		bottomButton.Update();
 		
 		// Holding both turn buttons gives brake 1 with torque left at 0, rather than the two
 		// cancelling out.
@@ -116,8 +116,9 @@ public class SylanoControls2 : ControlScheme
 	{
 		DrawHelpOverlay();
 		
-		// Only the left and right buttons are drawn.
 		leftButton.OnGUI();
 		rightButton.OnGUI();
+		topButton.OnGUI();
+		bottomButton.OnGUI();
 	}
 }

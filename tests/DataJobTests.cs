@@ -139,7 +139,7 @@ public class DataJobTests
 		Assert.NotNull(Session.Find("SFXManager(Clone)"));
 
 		Assert.Contains("TempAudio: rollStart", s.Do("key D", "frames 5", "sounds"));
-		Assert.Contains("SFXManager(Clone): rollLoop", s.Do("frames 40", "sounds"));
+		Assert.Contains("SFXManager(Clone): rollLoop volume=1 ", s.Do("frames 40", "sounds"));	// its default volume
 		Assert.DoesNotContain("rollLoop", s.Do("pause on", "frames 2", "sounds"));
 
 		s.Restart("frames 60", "click UI/MainMenu/Music", "click UI/MainMenu/Sound", "frames 2");
@@ -162,7 +162,7 @@ public class DataJobTests
 		s.Do(openDemo);
 		Assert.Equal("Spelen", Session.Get<TextMesh>("First Roll(Clone)/Sign").text);
 		StringLocalizer strings = Session.Find("LevelManager").AddComponent<StringLocalizer>();
-		s.Do("frames 1");
+		Assert.DoesNotContain("Exception", s.Do("frames 1", "send LanguageManager ChangeLanguage nl"));	// before its first use
 		Assert.Equal("Terug", strings.TranslateString("Back"));
 		Assert.Equal("Hello there", strings.TranslateString("Hello there"));
 
@@ -170,6 +170,9 @@ public class DataJobTests
 		Assert.Equal("nl", PlayerPrefs.GetString("Language"));
 		Assert.Equal("Spelen", Label("UI/MainMenu/Play/Label"));
 		Assert.Equal("Besturing", Label("UI/MainMenu/Controls/Label"));
+		// The store, opened from the locked group in Dutch, keeps its exception label.
+		s.Do("click UI/MainMenu/Play", "frames 15", "key RightArrow", "frames 1", "release RightArrow", "frames 30", "click UI/LevelGroupMenu/MainButton", "frames 1");
+		Assert.Equal("[ffffff]Trial\nPack", Label("UI/StoreMenu/Trial"));
 	}
 
 	// ---- Rules the jobs rest on ---------------------------------------------------------------
@@ -311,6 +314,14 @@ public class DataJobTests
 		s.Do("send MusicManager PlayNextTrack", "frames 1");
 		pass.Add(current().clip.name);
 		Assert.Equal(new[] { "Forest Theme", "Menu Theme", "Push Theme" }, pass.OrderBy(n => n));
+		// A fair shuffle may leave a track where it was: among many shuffles of three, one does.
+		MethodInfo shuffle = typeof(MusicManager).GetMethod("Shuffle", BindingFlags.NonPublic | BindingFlags.Instance);
+		Assert.Contains(Enumerable.Range(0, 100), i =>
+		{
+			List<int> order = new List<int> { 0, 1, 2 };
+			shuffle.Invoke(music, new object[] { order });
+			return order.Where((track, index) => track == index).Any();
+		});
 
 		AudioSource playing = current();
 		music.Play(playing.clip);	// the same track: no cross-fade

@@ -153,7 +153,8 @@ public class MenuJobTests
 
 		s.Do("click UI/InGameCompletedMenu/MainButton", "frames 1");
 		Assert.Contains("texture splash_portal_hop 0 0 1024 768", Host.Drawn);
-		s.Do("click UI/SplashMenu/Close", "frames 1", "send LevelManager CompleteLevel", "click UI/InGameCompletedMenu/MainButton", "frames 1");
+		Assert.Contains("MusicManager: Push Theme", s.Do("click UI/SplashMenu/Close", "frames 10", "sounds"));	// the new level's track
+		s.Do("send LevelManager CompleteLevel", "click UI/InGameCompletedMenu/MainButton", "frames 1");
 		Assert.NotNull(Session.Find("Big Push(Clone)/Player"));
 		Assert.True(Active("UI/InGameButtons"));
 		// The end of the collection while the main content is locked: end splash, then the store.

@@ -148,6 +148,9 @@ public class PlayJobTests
 		Session.Find(L3 + "/Ghost Wall").AddComponent<Vangnet>();
 		s.Do("collide " + L3 + "/Ghost Wall " + L3 + "/Player");
 		Assert.False(p.Died);
+
+		// The restarted copy's motor sounds once the old copy has gone.
+		Assert.Contains("SFXManager(Clone): Rotor", s.Do("key R", "frames 1", "release R", "frames 2", "sounds"));
 	}
 
 	[Fact]
@@ -188,6 +191,8 @@ public class PlayJobTests
 		s.Restart("frames 60");
 		Assert.Equal(2, iO.InputManager.Instance.PreferredControlScheme);
 		Assert.IsType<TiltControlScheme>(iO.InputManager.Instance.ActiveControlScheme);
+		s.Do("click UI/MainMenu/Controls", "frames 2", "send UI/ControlsSelectionMenu Forward");
+		Assert.Equal(3, iO.InputManager.Instance.PreferredControlScheme);	// one on from the stored scheme
 		s.Do("gui SwipeControls", "frames 1");
 		Assert.IsType<SwipeControls>(iO.InputManager.Instance.ActiveControlScheme);
 	}
@@ -285,9 +290,9 @@ public class PlayJobTests
 	}
 
 	[Fact]
-	public void SylanoTurnButtonsTurnAloneAndBrakeTogether()
+	public void SylanoTurnButtonsTurnAloneAndBrakeTogetherAndTopAndBottomScale()
 	{
-		// The bottom row: left at x 10-110, right at 120-220, 10-110 pixels above the bottom.
+		// The bottom row: left at x 10-110, right at 120-220, top at 230-330, bottom at 340-440, 10-110 pixels above the bottom.
 		Session s = new Session("frames 60", "gui SylanoControls2", "frames 1", "touch 0 50 50 Began", "frames 1");
 		SylanoControls2 sylano = Session.Get<SylanoControls2>("InputManager");
 		Assert.Equal(-1f, sylano.GetTorqueAxis());
@@ -297,5 +302,12 @@ public class PlayJobTests
 		s.Do("touch 0 50 50 Ended", "frames 1");
 		Assert.Equal(1f, sylano.GetTorqueAxis());
 		Assert.Equal(0f, sylano.GetBrakeAxis());
+
+		string drawn = s.Do("touch 1 170 50 Ended", "touch 2 280 50 Began", "frames 1", "drawn");
+		Assert.Equal(1f, sylano.GetScaleAxis());
+		Assert.Contains("box 230 658 100 100 button_grow", drawn);
+		Assert.Contains("box 340 658 100 100 button_shrink", drawn);
+		s.Do("touch 2 280 50 Ended", "touch 3 390 50 Began", "frames 1");
+		Assert.Equal(-1f, sylano.GetScaleAxis());
 	}
 }
