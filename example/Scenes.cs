@@ -309,7 +309,8 @@ public static class Scenes
 		sign.AddComponent<TextMesh>().text = "Play";
 		sign.AddComponent<Localizer>().stringKey = Key.Play;
 
-		Add<cloudscript>(root, "Cloud", 5, 8, 5).cam = cam.transform;
+		// 400 behind a point short of the End, so the camera following the player there jumps it ahead.
+		Add<cloudscript>(root, "Cloud", -385, 8, 5).cam = cam.transform;
 	}
 
 	static void PortalHop(GameObject root, Player player, Camera cam)

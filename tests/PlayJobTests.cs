@@ -80,9 +80,11 @@ public class PlayJobTests
 	{
 		Session s = new Session(Play(1));
 		Transform cloud = Session.Find(L1 + "/Cloud").transform;
-		Session.Find(L1 + "/Camera").transform.position = new Vector3(406, 0, -10);	// nothing rolls that far here
+		PlayerOf(L1).transform.position = Session.Find(L1 + "/End").transform.position;	// nothing rolls there here
 		s.Do("frames 1");
-		Assert.Equal(605f, cloud.position.x);
+		Assert.Equal(-385f, cloud.position.x);
+		s.Do("frames 300");	// the camera idles, focuses, then follows the player
+		Assert.Equal(215f, cloud.position.x);
 
 		Player old = PlayerOf(L1);
 		s.Do("enter " + L1 + "/Vangnet " + L1 + "/Player", "frames 1");
