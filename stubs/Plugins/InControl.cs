@@ -125,7 +125,6 @@ namespace InControl
 		InputControl GetControl(InputControlType type) { return controls[(int)type]; }
 		public InputControl LeftStickX { get { return GetControl(InputControlType.LeftStickX); } }
 		public InputControl LeftStickY { get { return GetControl(InputControlType.LeftStickY); } }
-		public InputControl RightStickX { get { return GetControl(InputControlType.RightStickX); } }
 		public InputControl RightStickY { get { return GetControl(InputControlType.RightStickY); } }
 		public InputControl DPadUp { get { return GetControl(InputControlType.DPadUp); } }
 		public InputControl DPadDown { get { return GetControl(InputControlType.DPadDown); } }

@@ -49,18 +49,12 @@ public class UIEventListener : MonoBehaviour
 
 public class UIDraggablePanel : MonoBehaviour
 {
-	/// <summary>What scrolling moves; when null, each direct child of this panel moves.</summary>
-	public Transform content;
-	public float scrollScale = 100;
+	const float ScrollScale = 100;
 
+	/// <summary>Each direct child of this panel moves up by delta * 100.</summary>
 	public void Scroll(float delta)
 	{
-		float dy = delta * scrollScale;
-		if (content != null)
-		{
-			Move(content, dy);
-			return;
-		}
+		float dy = delta * ScrollScale;
 		for (int i = 0; i < transform.childCount; i++) Move(transform.GetChild(i), dy);
 	}
 
@@ -87,9 +81,8 @@ public static class NGUITools
 
 public class TweenScale : MonoBehaviour
 {
-	public Vector3 from, to;
-	public float duration;
-	float startTime;
+	Vector3 from, to;
+	float duration, startTime;
 
 	/// <summary>Scales go from its current scale to scale over duration seconds of real time.</summary>
 	public static TweenScale Begin(GameObject go, float duration, Vector3 scale)

@@ -23,10 +23,10 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction, IYieldWait
 	{
 		internal readonly int scene;
-		public bool isDone { get; internal set; }
+		internal bool done;
 		public float progress { get; internal set; }
 		public bool allowSceneActivation = true;
 		internal AsyncOperation(int scene) { this.scene = scene; }
-		bool IYieldWait.KeepWaiting { get { return !isDone; } }
+		bool IYieldWait.KeepWaiting { get { return !done; } }
 	}
 }

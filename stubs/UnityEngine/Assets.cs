@@ -26,7 +26,6 @@ namespace UnityEngine
 		public static void SetString(string key, string value) { values[key] = value ?? ""; }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteKey(string key) { values.Remove(key); }
-		public static void DeleteAll() { values.Clear(); }
 
 		internal static string Text(object v)
 		{
@@ -125,8 +124,6 @@ namespace UnityEngine
 		public int width;
 		public int height;
 
-		public Texture() { }
-
 		public Texture(string name, int width, int height)
 		{
 			this.name = name;
@@ -137,8 +134,6 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		public Texture2D() { }
-		public Texture2D(int width, int height) : base("", width, height) { }
 		public Texture2D(string name, int width, int height) : base(name, width, height) { }
 	}
 
@@ -147,13 +142,6 @@ namespace UnityEngine
 		readonly Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
 
 		public void SetVector(string propertyName, Vector4 vector) { vectors[propertyName] = vector; }
-
-		public Vector4 GetVector(string propertyName)
-		{
-			Vector4 v;
-			vectors.TryGetValue(propertyName, out v);
-			return v;
-		}
 	}
 
 	public class Mesh : Object
@@ -161,39 +149,21 @@ namespace UnityEngine
 		public Vector3[] vertices = new Vector3[0];
 		public int[] triangles = new int[0];
 		public Vector2[] uv = new Vector2[0];
-		public Vector3[] normals = new Vector3[0];
 
 		public void Clear()
 		{
 			vertices = new Vector3[0];
 			triangles = new int[0];
 			uv = new Vector2[0];
-			normals = new Vector3[0];
 		}
 
-		/// <summary>Every normal faces the viewer of a flat mesh: (0, 0, -1).</summary>
-		public void RecalculateNormals()
-		{
-			normals = new Vector3[vertices.Length];
-			for (int i = 0; i < normals.Length; i++)
-				normals[i] = new Vector3(0, 0, -1);
-		}
+		/// <summary>Normals only feed a renderer, and nothing is rendered here, so none are made.</summary>
+		public void RecalculateNormals() { }
 	}
 
 	public class MeshFilter : Component
 	{
 		public Mesh sharedMesh;
-
-		public Mesh mesh
-		{
-			get
-			{
-				if (sharedMesh == null)
-					sharedMesh = new Mesh();
-				return sharedMesh;
-			}
-			set { sharedMesh = value; }
-		}
 	}
 
 	public class TextMesh : Component
@@ -206,7 +176,7 @@ namespace UnityEngine
 	{
 		readonly string url;
 		readonly int startFrame;
-		string body, failure;
+		string body;
 		AssetBundle bundle;
 
 		public WWW(string url)
@@ -215,30 +185,20 @@ namespace UnityEngine
 			startFrame = Time.frameCount;
 		}
 
-		public bool isDone { get { return Time.frameCount > startFrame; } }
+		bool Done { get { return Time.frameCount > startFrame; } }
 
-		bool IYieldWait.KeepWaiting { get { return !isDone; } }
+		bool IYieldWait.KeepWaiting { get { return !Done; } }
 
+		/// <summary>Once the download is done, body is the file's text, or "" when the URL is not a readable file:// path.</summary>
 		void Fetch()
 		{
-			if (body != null || !isDone)
+			if (body != null || !Done)
 				return;
 			body = "";
-			if (!url.StartsWith("file://", StringComparison.Ordinal))
-				failure = "Unsupported URL: " + url;
-			else
-			{
-				string path = url.Substring("file://".Length);
-				if (File.Exists(path))
-					body = File.ReadAllText(path).Trim();
-				else
-					failure = "Couldn't open file " + path;
-			}
+			string path = url.StartsWith("file://", StringComparison.Ordinal) ? url.Substring("file://".Length) : null;
+			if (path != null && File.Exists(path))
+				body = File.ReadAllText(path).Trim();
 		}
-
-		public string text { get { Fetch(); return body ?? ""; } }
-
-		public string error { get { Fetch(); return failure; } }
 
 		/// <summary>A bundle whose main asset is the one the host registered under the name this file holds (null when unknown).</summary>
 		public AssetBundle assetBundle
@@ -246,7 +206,7 @@ namespace UnityEngine
 			get
 			{
 				Fetch();
-				if (!isDone)
+				if (!Done)
 					return null;
 				if (bundle == null)
 				{
@@ -271,8 +231,8 @@ namespace UnityEngine
 	[Serializable]
 	public struct Keyframe
 	{
-		public float time;
-		public float value;
+		internal float time;
+		internal float value;
 
 		public Keyframe(float time, float value)
 		{
@@ -285,7 +245,7 @@ namespace UnityEngine
 	[Serializable]
 	public class AnimationCurve
 	{
-		public Keyframe[] keys;
+		Keyframe[] keys;
 
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
 

@@ -6,8 +6,6 @@ namespace UnityEngine
 	{
 		public float length;
 
-		public AudioClip() { }
-
 		public AudioClip(string name, float length)
 		{
 			this.name = name;

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5;
 		/// <summary>Viewport area on the screen, 0..1.</summary>
 		public Rect rect = new Rect(0, 0, 1, 1);

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine's scripting API: Component, the base of everything attached to a GameObject.
-using System;
 
 namespace UnityEngine
 {
@@ -9,30 +8,19 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return gameObjectField; } }
 		public Transform transform { get { return gameObjectField == null ? null : gameObjectField.transform; } }
-		public override string name { get { return gameObjectField.name; } set { gameObjectField.name = value; } }
+		public override string name { get { return gameObjectField.name; } }
 		public string tag { get { return gameObjectField.tag; } set { gameObjectField.tag = value; } }
 
-		public Component GetComponent(Type type) { return gameObjectField.GetComponent(type); }
 		public T GetComponent<T>() { return gameObjectField.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return gameObjectField.GetComponents<T>(); }
-		public Component GetComponentInChildren(Type type) { return gameObjectField.GetComponentInChildren(type); }
 		public T GetComponentInChildren<T>() { return gameObjectField.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() { return gameObjectField.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObjectField.GetComponentsInChildren<T>(includeInactive); }
 
-		public void SendMessage(string methodName) { gameObjectField.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { gameObjectField.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { gameObjectField.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObjectField.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { gameObjectField.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { gameObjectField.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { gameObjectField.BroadcastMessage(methodName, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { gameObjectField.BroadcastMessage(methodName, parameter, options); }
 
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 	}
 

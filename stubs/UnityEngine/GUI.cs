@@ -4,11 +4,11 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-	public enum EventType { MouseDown = 0, MouseUp = 1, MouseDrag = 3, KeyDown = 4, KeyUp = 5, Repaint = 7, Layout = 8, Used = 12 }
+	public enum EventType { MouseDown, MouseUp, MouseDrag, Repaint, Layout, Used }
 
-	public enum FocusType { Native, Keyboard, Passive }
+	public enum FocusType { Passive }
 
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum ScaleMode { StretchToFill, ScaleToFit }
 
 	public class Event
 	{
@@ -18,9 +18,7 @@ namespace UnityEngine
 		/// <summary>In GUI coordinates: pixels from the top-left corner.</summary>
 		public Vector2 mousePosition;
 
-		public Event() { }
-
-		public Event(EventType type, Vector2 mousePosition)
+		internal Event(EventType type, Vector2 mousePosition)
 		{
 			this.type = type;
 			this.mousePosition = mousePosition;
@@ -83,8 +81,6 @@ namespace UnityEngine
 		}
 
 		public static void Box(Rect position, string text) { Draw("box " + Num(position) + " " + text); }
-
-		public static void Box(Rect position, GUIContent content) { Box(position, content, null); }
 
 		public static void Box(Rect position, GUIContent content, GUIStyle style)
 		{
@@ -174,9 +170,7 @@ namespace UnityEngine
 		public Texture image;
 
 		public GUIContent() { }
-		public GUIContent(string text) { this.text = text; }
 		public GUIContent(Texture image) { this.image = image; }
-		public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
 	}
 
 	[System.Serializable]

@@ -12,7 +12,6 @@ namespace UnityEngine
 		internal bool keepOnLoad;  // DontDestroyOnLoad
 		readonly Transform transformField;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
 		internal GameObject(string name, bool inScene)
 		{
@@ -79,8 +78,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (req != null && GetComponent(req) == null) AddComponent(req);
+				if (GetComponent(rc.needed) == null) AddComponent(rc.needed);
 			Component c = (Component)Cloner.Create(type);
 			Attach(c, true);
 			return c;
@@ -132,12 +130,9 @@ namespace UnityEngine
 		{
 			Deliver(new List<GameObject> { this }, methodName, value, options);
 		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+		public void BroadcastMessage(string methodName)
 		{
-			Deliver(Hierarchy(true), methodName, parameter, options);
+			Deliver(Hierarchy(true), methodName, null, SendMessageOptions.RequireReceiver);
 		}
 
 		void Deliver(List<GameObject> targets, string methodName, object value, SendMessageOptions options)
@@ -148,30 +143,24 @@ namespace UnityEngine
 					foreach (Component c in go.components.ToArray())
 						if (c is MonoBehaviour && !c.destroyed && Host.Call(c, methodName, value)) received = true;
 			if (!received && options == SendMessageOptions.RequireReceiver && activeInHierarchy)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+				Debug.LogError(name + ": no script here has a method " + methodName + " to take the message");
 		}
 
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject root in Host.SceneRoots())
-				foreach (GameObject go in root.Hierarchy(true))
-					if (!go.IsMarked() && (go.name == name || (name.Contains("/") && ("/" + Host.PathOf(go)).EndsWith("/" + name.TrimStart('/')))))
-						return go;
-			return null;
-		}
-
+		// One that stays if there is one, else one Destroy was called on this frame (see FindObjectsOfType).
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
+			GameObject going = null;
 			foreach (GameObject root in Host.SceneRoots())
 				foreach (GameObject go in root.Hierarchy(true))
-					if (go.tag == tag && !go.IsMarked()) return go;
-			return null;
+					if (go.tag == tag)
+					{
+						if (!go.IsMarked()) return go;
+						if (going == null) going = go;
+					}
+			return going;
 		}
 
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 	}
 }

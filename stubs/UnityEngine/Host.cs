@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	public static partial class Host
 	{
-		public static float FrameTime = 1f / 60;
+		internal const float FrameTime = 1f / 60;
 
 		internal class PendingInvoke { public MonoBehaviour target; public string method; public float due; }
 
@@ -39,7 +39,6 @@ namespace UnityEngine
 			roots.Clear(); behaviours.Clear(); pendingDestroy.Clear(); delayedDestroy.Clear(); invokes.Clear();
 			coroutines.Clear(); asyncOps.Clear(); pendingWake.Clear(); scenes.Clear();
 			building = inFrame = false; pendingLoad = -1; sendDepth = 0; fixedTime = 0;
-			FrameTime = 1f / 60;
 			Time.Reset();
 			Application.loadedLevel = -1;
 			Application.loadedLevelName = "";
@@ -100,7 +99,7 @@ namespace UnityEngine
 					asyncOps.Remove(op);
 					Build(op.scene);
 					op.progress = 1;
-					op.isDone = true;
+					op.done = true;
 				}
 			}
 
@@ -130,7 +129,7 @@ namespace UnityEngine
 				invokes.Remove(v);
 				if (Object.IsNull(v.target)) continue;
 				Send(v.target, v.method, null, out bool found);
-				if (!found) Debug.LogError("Trying to Invoke method: " + v.target.GetType().Name + "." + v.method + " couldn't be called.");
+				if (!found) Debug.LogError("Invoke: " + v.target.GetType().Name + " has no method " + v.method + " to call");
 			}
 			invokes.RemoveAll(v => Object.IsNull(v.target));
 
@@ -288,7 +287,7 @@ namespace UnityEngine
 			if (obj.destroyed) return;
 			GameObject go = obj as GameObject;
 			Component comp = obj as Component;
-			if (comp is Transform) { Debug.LogError("Destroying the transform component is not allowed."); comp.markedForDestroy = false; return; }
+			if (comp is Transform) { Debug.LogError(comp.name + ": a Transform goes only with its object, so it was not destroyed"); comp.markedForDestroy = false; return; }
 			if (go == null && comp == null) { obj.destroyed = true; return; }
 			List<GameObject> objects = go != null ? go.Hierarchy(false) : new List<GameObject>();
 			List<Component> comps = go != null ? objects.SelectMany(g => g.components).ToList() : new List<Component> { comp };
@@ -385,13 +384,6 @@ namespace UnityEngine
 				if (type != null) break;
 			}
 			return typeCache[className] = type;
-		}
-
-		internal static string PathOf(GameObject go)
-		{
-			string path = go.name;
-			for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
-			return path;
 		}
 	}
 }

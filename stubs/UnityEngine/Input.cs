@@ -3,22 +3,16 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	/// <summary>The keys the game reads.</summary>
 	public enum KeyCode
 	{
-		None, Backspace, Tab, Return, Escape, Space, Delete,
-		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow, DownArrow, RightArrow, LeftArrow,
-		F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-		RightShift, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-		Mouse0, Mouse1, Mouse2,
-		JoystickButton0, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4,
-		JoystickButton5, JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9
+		Return, Escape, A, D, R, S, W,
+		UpArrow, DownArrow, RightArrow, LeftArrow
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
+	public enum DeviceOrientation { Unknown, Portrait, LandscapeLeft, LandscapeRight, FaceUp }
 
 	/// <summary>One finger on the screen; position in pixels from the bottom-left corner.</summary>
 	public struct Touch
@@ -46,7 +40,7 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 		internal static string[] joysticks = new string[0];
 		internal static Touch[] touchList = new Touch[0];
 
@@ -55,7 +49,6 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 
 		public static string[] GetJoystickNames() { return (string[])joysticks.Clone(); }
 
@@ -69,17 +62,12 @@ namespace UnityEngine
 				down.Add(key);
 		}
 
-		internal static void Release(KeyCode key)
-		{
-			if (held.Remove(key))
-				up.Add(key);
-		}
+		internal static void Release(KeyCode key) { held.Remove(key); }
 
 		/// <summary>End of frame: key edges and the one-shot GUI clicks and typing last one frame.</summary>
 		internal static void EndFrame()
 		{
 			down.Clear();
-			up.Clear();
 			GUILayout.EndFrame();
 			// A touch lasts one frame past its end; one that began or moved is stationary next frame.
 			touchList = System.Array.FindAll(touchList, t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled);
@@ -91,7 +79,6 @@ namespace UnityEngine
 		{
 			held.Clear();
 			down.Clear();
-			up.Clear();
 			joysticks = new string[0];
 			touchList = new Touch[0];
 			deviceOrientation = DeviceOrientation.Unknown;
@@ -99,16 +86,16 @@ namespace UnityEngine
 			Screen.width = 1024;
 			Screen.height = 768;
 			Screen.dpi = 160;
-			Screen.lockCursor = false;
 		}
 	}
 
 	public static class Screen
 	{
-		public static int width { get; set; } = 1024;
-		public static int height { get; set; } = 768;
-		public static float dpi { get; set; } = 160;
-		public static bool lockCursor { get; set; }
+		public static int width { get; internal set; } = 1024;
+		public static int height { get; internal set; } = 768;
+		public static float dpi { get; internal set; } = 160;
+		/// <summary>Nothing here has a cursor to lock, so nothing is kept.</summary>
+		public static bool lockCursor { set { } }
 	}
 
 	public static class SystemInfo

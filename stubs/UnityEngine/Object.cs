@@ -48,24 +48,27 @@ namespace UnityEngine
 			return all.Length > 0 ? all[0] : null;
 		}
 
-		// Components on active scene objects, in hierarchy order; objects marked for destroy are skipped.
+		// Components on active scene objects, in hierarchy order. What Destroy was called on is still found
+		// until the destroy pass at the frame's end, but after what stays: a level put in place of one
+		// destroyed in the same frame finds its own objects first.
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			List<Object> found = new List<Object>();
+			List<Object> found = new List<Object>(), going = new List<Object>();
 			foreach (GameObject root in Host.SceneRoots())
 				foreach (GameObject go in root.Hierarchy(false))
 				{
-					if (!go.activeInHierarchy || go.IsMarked()) continue;
-					if (type == typeof(GameObject)) { found.Add(go); continue; }
+					if (!go.activeInHierarchy) continue;
+					bool marked = go.IsMarked();
 					foreach (Component c in go.components)
-						if (type.IsInstanceOfType(c) && !c.markedForDestroy && !c.destroyed) found.Add(c);
+						if (type.IsInstanceOfType(c) && !c.destroyed) (marked || c.markedForDestroy ? going : found).Add(c);
 				}
+			found.AddRange(going);
 			return found.ToArray();
 		}
 
 		public static Object Instantiate(Object original)
 		{
-			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+			if (IsNull(original)) throw new ArgumentException("Instantiate was given no object to copy");
 			GameObject go = original as GameObject;
 			Component comp = original as Component;
 			if (go == null && comp == null)

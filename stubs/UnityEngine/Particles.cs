@@ -12,22 +12,17 @@ namespace UnityEngine
 
 		public void Emit(int count) { emitted += count; }
 
-		public void Play(bool withChildren = true) { SetPlaying(true, withChildren); }
-
-		public void Stop(bool withChildren = true) { SetPlaying(false, withChildren); }
-
-		void SetPlaying(bool playing, bool withChildren)
+		public void Play(bool withChildren = true)
 		{
-			isPlaying = playing;
+			isPlaying = true;
 			if (withChildren)
-				foreach (ParticleSystem system in GetComponentsInChildren<ParticleSystem>())
-					system.isPlaying = playing;
+				foreach (ParticleSystem system in gameObject.GetComponentsInChildren<ParticleSystem>())
+					system.isPlaying = true;
 		}
 	}
 
 	public class ParticleEmitter : Component
 	{
-		public bool emit = true;
 		public float minEmission = 50;
 		public float maxEmission = 50;
 		public float minSize = 0.1f;

@@ -3,19 +3,17 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Force }
 
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
 		/// <summary>Radians per second about its own axis.</summary>
 		public Vector3 angularVelocity;
-		public float mass = 1;
-		public float drag;
-		public float angularDrag = 0.05f;
-		public float maxAngularVelocity = 7;
 		public bool isKinematic;
 		public bool useGravity = true;
+		// Fixed for every body: nothing in the game changes them.
+		const float AngularDrag = 0.05f, MaxAngularVelocity = 7;
 		bool sleeping;
 		bool hasMoveTarget;
 		Vector3 moveTarget;
@@ -26,34 +24,18 @@ namespace UnityEngine
 			set { transform.position = value; }
 		}
 
-		public Quaternion rotation
-		{
-			get { return transform.rotation; }
-			set { transform.rotation = value; }
-		}
-
+		// Every body has a mass of 1 and turns as readily, so a force or torque, applied over one fixed
+		// step, adds force * step to the velocity or the angular velocity.
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
-			velocity = velocity + Change(force, mode);
+			velocity = velocity + force * Time.fixedDeltaTime;
 			sleeping = false;
 		}
 
 		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
 		{
-			angularVelocity = angularVelocity + Change(torque, mode);
+			angularVelocity = angularVelocity + torque * Time.fixedDeltaTime;
 			sleeping = false;
-		}
-
-		Vector3 Change(Vector3 f, ForceMode mode)
-		{
-			float dt = Time.fixedDeltaTime;
-			switch (mode)
-			{
-				case ForceMode.Acceleration: return f * dt;
-				case ForceMode.Impulse: return f / mass;
-				case ForceMode.VelocityChange: return f;
-				default: return f * (dt / mass);
-			}
 		}
 
 		/// <summary>Applied at the next physics step.</summary>
@@ -85,20 +67,18 @@ namespace UnityEngine
 				return;
 			if (useGravity)
 				velocity = velocity + Physics.gravity * dt;
-			velocity = velocity * Mathf.Clamp01(1 - drag * dt);
-			angularVelocity = angularVelocity * Mathf.Clamp01(1 - angularDrag * dt);
-			if (angularVelocity.magnitude > maxAngularVelocity)
-				angularVelocity = angularVelocity.normalized * maxAngularVelocity;
+			angularVelocity = angularVelocity * Mathf.Clamp01(1 - AngularDrag * dt);
+			if (angularVelocity.magnitude > MaxAngularVelocity)
+				angularVelocity = angularVelocity.normalized * MaxAngularVelocity;
 			position = position + velocity * dt;
 			float angle = angularVelocity.magnitude * dt;
 			if (angle > 0)
-				rotation = Quaternion.AngleAxis(angle * 57.29578f, angularVelocity.normalized) * rotation;
+				transform.rotation = Quaternion.AngleAxis(angle * 57.29578f, angularVelocity.normalized) * transform.rotation;
 		}
 	}
 
 	public class Collider : Component
 	{
-		public bool enabled = true;
 		public bool isTrigger;
 
 		/// <summary>The Rigidbody on this object or the nearest parent that has one.</summary>
@@ -119,14 +99,11 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center;
 		public Vector3 size = new Vector3(1, 1, 1);
 	}
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center;
-		public float radius = 0.5f;
 	}
 
 	public class MeshCollider : Collider
@@ -140,13 +117,11 @@ namespace UnityEngine
 		public Collision(Collider other) { collider = other; }
 		public Collider collider { get; private set; }
 		public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public static class Physics
 	{
-		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		internal static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
 		static readonly List<Collider[]> ignored = new List<Collider[]>();
 
 		public static void IgnoreCollision(Collider a, Collider b, bool ignore = true)
@@ -185,7 +160,6 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			ignored.Clear();
-			gravity = new Vector3(0, -9.81f, 0);
 		}
 	}
 }

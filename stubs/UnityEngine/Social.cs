@@ -14,8 +14,8 @@ namespace UnityEngine.SocialPlatforms
 
 	public interface IAchievement
 	{
-		string id { get; set; }
-		double percentCompleted { get; set; }
+		string id { set; }
+		double percentCompleted { set; }
 		void ReportProgress(Action<bool> callback);
 	}
 }
