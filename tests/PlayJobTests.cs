@@ -153,6 +153,11 @@ public class PlayJobTests
 
 		// The restarted copy's motor sounds once the old copy has gone.
 		Assert.Contains("SFXManager(Clone): Rotor", s.Do("key R", "frames 1", "release R", "frames 2", "sounds"));
+
+		// So does the copy loaded from the list between frames, once its preview has gone.
+		s = new Session(Play(1)[..5]);
+		Assert.Contains("SFXManager(Clone): Rotor", s.Do("send UI/LevelSelectMenu OnNext", "frames 30", "send UI/LevelSelectMenu OnNext",
+			"frames 30", "send UI/LevelSelectMenu OnConfirm", "frames 5", "sounds"));
 	}
 
 	[Fact]

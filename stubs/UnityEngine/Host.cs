@@ -91,6 +91,9 @@ namespace UnityEngine
 
 		static void Frame()
 		{
+			// In the engine every script runs inside a frame: what a host call destroyed between frames
+			// is gone before this frame starts anything.
+			DestroyPending();
 			foreach (AsyncOperation op in asyncOps.ToArray())
 			{
 				if (op.progress < 0.9f) op.progress = Math.Min(0.9f, op.progress + 0.3f);
@@ -274,6 +277,11 @@ namespace UnityEngine
 					delayedDestroy.Remove(d);
 					if (!Object.IsNull(d.Value) && !d.Value.markedForDestroy) pendingDestroy.Add(d.Value);
 				}
+			DestroyPending();
+		}
+
+		static void DestroyPending()
+		{
 			while (pendingDestroy.Count > 0)
 			{
 				Object[] list = pendingDestroy.ToArray();
