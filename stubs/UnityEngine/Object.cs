@@ -49,8 +49,8 @@ namespace UnityEngine
 		}
 
 		// Components on active scene objects, in hierarchy order. What Destroy was called on is still found
-		// until the destroy pass at the frame's end, but after what stays: a level put in place of one
-		// destroyed in the same frame finds its own objects first.
+		// until the destroy pass (the frame's end, or the next frame's start for a host call), but after what
+		// stays: a level put in place of one destroyed in the same frame finds its own objects first.
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>(), going = new List<Object>();
