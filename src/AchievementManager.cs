@@ -73,11 +73,13 @@ public class AchievementManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Clears the singleton so GetInstance reports the manager missing after destroy.
+	/// Clears the singleton, when it is this manager, so GetInstance reports the manager missing after
+	/// destroy.
 	/// </summary>
 	void OnDestroy()
 	{
-		instance = null;
+		if (instance == this)
+			instance = null;
 
 		levelManager.onLevelStartCallback -= this.OnLevelStarted;
 		levelManager.onLevelCompletedCallback -= this.OnLevelCompleted;

@@ -21,6 +21,11 @@ public class AchievementsTester : MonoBehaviour
 		Achievements.achievementUpdated += AchievementUpdateHandler;
 	}
 
+	private void OnDestroy()
+	{
+		Achievements.achievementUpdated -= AchievementUpdateHandler;
+	}
+
 	private void AchievementUpdateHandler(LocalAchievement achievement)
 	{
 		Debug.Log(string.Format("AchievementUpdated event - id:{0} progres:{1} completed:{2}", achievement.id, achievement.progress, achievement.completed), this);

@@ -46,7 +46,7 @@ public class ContentLoader : MonoBehaviour {
 
 		AssetBundle bundle = request.assetBundle;
 
-		ContentPack pack = bundle.mainAsset as ContentPack;
+		ContentPack pack = bundle != null ? bundle.mainAsset as ContentPack : null;
 
 		if (pack == null) {
 			Debug.LogError(string.Format("AssetBundle at path '{0}' does not contain a ContentPack as main asset!", path));

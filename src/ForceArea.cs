@@ -94,9 +94,10 @@ public class ForceArea : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        // Bodies are added on every enter; a collider with no rigidbody adds null, and several
-        // colliders on one body add it several times.
-        targets.Add(other.attachedRigidbody);
+        // Bodies are added on every enter, so a body with several colliders is listed once for each
+        // until they all exit; a collider with no rigidbody adds nothing.
+        if (other.attachedRigidbody != null)
+            targets.Add(other.attachedRigidbody);
     }
 
     void OnTriggerExit(Collider other)
@@ -106,12 +107,12 @@ public class ForceArea : MonoBehaviour
 
     private void FixedUpdate()
     {        
-        foreach (Rigidbody body in targets)
+        // A body listed once for each of its colliders is pushed once.
+        foreach (Rigidbody body in new HashSet<Rigidbody>(targets))
         {
-            // Returning instead of continuing stops force on every remaining body for this step
-            // once a dead player is found.
+            // A dead player gets no force; the other bodies still do.
             if (body.tag == "Player" && body.GetComponent<Player>().Died)
-                return;
+                continue;
 
             if (body.velocity.magnitude < maxSpeed)
             {

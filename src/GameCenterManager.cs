@@ -16,6 +16,11 @@ public class GameCenterManager : MonoBehaviour
 		Authenticate();
 	}
 
+	private void OnDestroy()
+	{
+		Achievements.achievementUpdated -= AchievementUpdateHandler;
+	}
+
 	#endregion
 
 	#region Authentication

@@ -26,14 +26,14 @@ public class InGameButtons : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Runs on going to the background and on returning; the first call leaves the level paused, so
-	/// the return call only logs and play stays paused until resumed.
+	/// Runs on going to the background and on returning; going to the background pauses the level,
+	/// so the return call only logs and play stays paused until resumed.
 	/// </summary>
 	void OnApplicationPause(bool pauseStatus) {
 		Debug.Log(pauseStatus);
-		if (!LevelManager.Instance.IsLevelPauzed)
+		if (pauseStatus && !LevelManager.Instance.IsLevelPauzed)
 			OnPauze(gameObject);
-		else
+		else if (LevelManager.Instance.IsLevelPauzed)
 			Debug.Log ("Game is paused");
 	}
 	

@@ -140,6 +140,8 @@ public class LevelSelectMenu : MonoBehaviour
 	
 	public void Disable()
 	{
+		// Deactivating stops a running up/down step before it clears its flag, so it is cleared here.
+		coroutineUpDownStarted = false;
 		LevelManager.Instance.UnloadLevel();
 		NGUITools.SetActive(gameObject, false);
 	}

@@ -33,7 +33,7 @@ public class LevelSelectMenuItem : MonoBehaviour
 	/// </summary>
 	void Update()
 	{
-		float delta = lastRealTime - Time.realtimeSinceStartup;
+		float delta = Time.realtimeSinceStartup - lastRealTime;
 		
 		if(!focused)
 			innerWheel.Rotate(0.0f, 0.0f, innerWheelRotationSpeed * delta, Space.Self);
@@ -46,6 +46,8 @@ public class LevelSelectMenuItem : MonoBehaviour
 	public void Init(LevelSelectMenu parent)
 	{
 		this.parent = parent;
+		// The first Update turns the wheel by the time since now, not since 0.
+		lastRealTime = Time.realtimeSinceStartup;
 		UIEventListener.Get(backGroundButton.gameObject).onClick = OnFocus;
 		UIEventListener.Get(mainButton.gameObject).onClick = OnPlay;
 		

@@ -111,8 +111,8 @@ public class Portal : MonoBehaviour
             if(timeSinceLastInteraction> inactiveTime)
             {
                 timeSinceLastInteraction = 0f;
-                GameObject g = other.gameObject;
-                g.rigidbody.velocity = -g.rigidbody.velocity;
+                Rigidbody body = other.attachedRigidbody;
+                body.velocity = -body.velocity;
             }
         }
     }

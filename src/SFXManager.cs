@@ -126,7 +126,7 @@ public class SFXManager : MonoBehaviour {
 
 			return audio;
 		}
-		return new AudioSource ();
+		return null;
 	}
 
 	public AudioSource PlayOneTime(string soundName, float volume, float pitch){
@@ -153,7 +153,7 @@ public class SFXManager : MonoBehaviour {
 
 			return audio;
 		}
-		return new AudioSource ();
+		return null;
 	}
 
 	public void PlaySound(string soundName){
@@ -217,9 +217,10 @@ public class SFXManager : MonoBehaviour {
 
 		foreach (KeyValuePair<string, AudioSource> pair in audioSources) {
 			pair.Value.Stop ();
+			// Destroys the AudioSource component, not the GameObject.
+			Destroy (pair.Value);
 		}
 
-		// Sources are stopped but not destroyed, so their components stay on this object.
 		audioSources.Clear ();
 	}
 	public void StopRollSound(){

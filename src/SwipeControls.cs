@@ -15,7 +15,7 @@ public class SwipeControls : ControlScheme
 	float scale;
 	
 	/// <summary>
-	/// Fallback used until OnEnable replaces it from Screen.dpi.
+	/// Fallback kept where Screen.dpi is unknown (0); otherwise OnEnable replaces it from Screen.dpi.
 	/// </summary>
 	float swipeArea = 256;
 	
@@ -33,7 +33,8 @@ public class SwipeControls : ControlScheme
 		
 	void OnEnable()
 	{
-		swipeArea = Screen.dpi * swipeAreaInInches;
+		if (Screen.dpi > 0)
+			swipeArea = Screen.dpi * swipeAreaInInches;
 		// Clearing drops fingers left over from a previous enable, whose Ended phase may have been
 		// missed.
 		touches.Clear();

@@ -163,16 +163,16 @@ public class TiltControlScheme : ControlScheme
 	
 	void Start()
 	{
-		OnEnabled();
+		OnEnable();
 	}
 	
-	void OnEnabled()
+	void OnEnable()
 	{
 		Input.gyro.enabled = true;
 		currentOrientation = Input.deviceOrientation;
 	}
 	
-	void OnDisabled()
+	void OnDisable()
 	{
 		Input.gyro.enabled = false;
 	}

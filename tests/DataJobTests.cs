@@ -357,6 +357,7 @@ public class DataJobTests
 		sfx.PlaySound("Elevator");	// started during the pause: cut on the next frame
 		s.Do("frames 1");
 		Assert.Empty(sources("Elevator"));
+		Assert.DoesNotContain(sfx.GetComponents<AudioSource>(), a => a.clip != null && a.clip.name == "Elevator");	// and removed
 	}
 
 	[Fact]

@@ -125,6 +125,9 @@ public class MenuJobTests
 		Assert.False(Active("UI/InGamePauzedMenu"));
 		s.Do("frames 10");
 		Assert.True(LevelTimer.Instance.Elapsed > elapsed);
+		// A return call, as at start-up, leaves a running level running.
+		s.Do("pause off", "frames 1");
+		Assert.False(LevelManager.Instance.IsLevelPauzed);
 
 		// Going to the background pauses; the return call leaves it paused; R restarts.
 		s.Do("pause on", "pause off", "frames 1");

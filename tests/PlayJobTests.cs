@@ -117,6 +117,10 @@ public class PlayJobTests
 		Assert.Equal(50, Session.Get<ParticleSystem>(L2 + "/Portal A/Burst").emitted);
 		s.Do("exit " + L2 + "/Portal C " + L2 + "/Player");
 		Assert.Equal(-2f, p.rigidbody.velocity.y, 3);	// reflected
+		// So is the body of a collider on the player's child, once the portal's inactive time is over.
+		new GameObject("Part").AddComponent<SphereCollider>().transform.parent = p.transform;
+		s.Do("frames 40", "exit " + L2 + "/Portal C " + L2 + "/Player/Part");
+		Assert.Equal(2f, p.rigidbody.velocity.y, 3);
 
 		// Completed, then Next: Big Push.
 		s.Do("enter " + L2 + "/End " + L2 + "/Player", "frames 245", "click UI/InGameCompletedMenu/MainButton", "frames 1");
