@@ -159,53 +159,53 @@ public class LevelGroupMenu : RotatingMenu
 
 
         /* The title is used to build the localization key; FormatLevelString turns it into that key. */
-        string prefabName = levels.title;
+        string titleKey = levels.title;
 
 
-        // Take the last character of the untouched title before prefabName is replaced by the
+        // Take the last character of the untouched title before titleKey is replaced by the
         // trimmed key. An empty title makes Substring throw.
-        string underscore = prefabName.Substring(prefabName.Length-1);
+        string groupNumber = titleKey.Substring(titleKey.Length-1);
 
         /* 3.: Strip the trailing number and whitespace from the title to get the localization key. */
-        prefabName = FormatLevelString(levels.title);
+        titleKey = FormatLevelString(levels.title);
 
         /* 3.5.: Remove any whitespaces from the detection string at the end! */
-        underscore = underscore.Replace(" ", String.Empty);
+        groupNumber = groupNumber.Replace(" ", String.Empty);
 
 
         /* Resets the level index */
-        int index2 = 0;
+        int number = 0;
 
 
         /* Check whether the last character of the title is one of the possible level numbers; it
          * represents the number of the level group name the player selected (ex: 1 from 1-1). */
-        if (underscore.Contains("1") ||
-            underscore.Contains("2") ||
-            underscore.Contains("3") ||
-            underscore.Contains("4") ||
-            underscore.Contains("5") ||
-            underscore.Contains("6"))
+        if (groupNumber.Contains("1") ||
+            groupNumber.Contains("2") ||
+            groupNumber.Contains("3") ||
+            groupNumber.Contains("4") ||
+            groupNumber.Contains("5") ||
+            groupNumber.Contains("6"))
         {
             // Once the space is removed this is a single character that matched 1 to 6, so the
-            // conversion cannot fail. A trailing space leaves it empty and index2 stays 0.
-            index2 = Convert.ToInt32(underscore);            
+            // conversion cannot fail. A trailing space leaves it empty and number stays 0.
+            number = Convert.ToInt32(groupNumber);            
         }
 
 
         /* Only a level index between 1 and 6 is shown after the title. */
-        if (index2 >= 1 && index2 <= 6)
+        if (number >= 1 && number <= 6)
         {
-            underscore = index2.ToString();
+            groupNumber = number.ToString();
         }
         /* Otherwise no number is shown. */
         else
         {
-            underscore = string.Empty;
+            groupNumber = string.Empty;
         }
 
         /* Set the two texts, one for the buttons level group name in the right language and the other line to display the 
          * number of how many swords you have found and the amount of level in the group. */
-        titleLabel.text = string.Format(titleFormat, thisLanguageManager.GetTextValue("Localization." + prefabName) + " " + underscore.ToString());
+        titleLabel.text = string.Format(titleFormat, thisLanguageManager.GetTextValue("Localization." + titleKey) + " " + groupNumber);
         // The leading space in captionFormat separates the numbers from the localized "Completed"
         // text. Progress 4 of Length 10 gives " 4/10".
         string caption = string.Format(captionFormat, levels.Progress, levels.Length);

@@ -119,7 +119,7 @@ public class LocalizeWidget : MonoBehaviour
 	{
 		// The current language is kept so it can be restored after the temporary switch to
 		// English.
-		string laguageReset = thisLanguageManager.CurrentlyLoadedCulture.languageCode.ToString();
+		string languageReset = thisLanguageManager.CurrentlyLoadedCulture.languageCode.ToString();
 
 	
 		if(this.stringKey == Key.DoNotTranslate)
@@ -137,12 +137,12 @@ public class LocalizeWidget : MonoBehaviour
 		
 		foreach(string s in Enum.GetNames(typeof(Key)))
 		{
-			if(tempLabel == s.ToString())
+			if(tempLabel == s)
 			{
 				// update stringKey variable //
-				this.stringKey = (Key)(int) System.Enum.Parse (typeof(Key), FormatStringKey(label.text));
+				this.stringKey = (Key) System.Enum.Parse (typeof(Key), FormatStringKey(label.text));
 
-				LanguageManager.Instance.ChangeLanguage(laguageReset);
+				LanguageManager.Instance.ChangeLanguage(languageReset);
 				
 				// is it registered in inspector or are we on runtime?//
 				if (this.enabled)
@@ -157,9 +157,9 @@ public class LocalizeWidget : MonoBehaviour
 		}
 
 		// Restores the player's language when no key matched and the loop did not switch it back.
-		if (this.thisLanguageManager.CurrentlyLoadedCulture.languageCode != laguageReset)
+		if (this.thisLanguageManager.CurrentlyLoadedCulture.languageCode != languageReset)
 		{
-			LanguageManager.Instance.ChangeLanguage(laguageReset);
+			LanguageManager.Instance.ChangeLanguage(languageReset);
 		}
 	}
 	

@@ -22,20 +22,20 @@ public class MovingPlatform : MonoBehaviour
 
     IEnumerator Start()
     {
-        // Start uses destination1 before the null check in Movement2, so a missing destination
+        // Start uses destination1 before the null check in Movement, so a missing destination
         // fails here first.
         rigidbody.position = destination1.position;
 
         // With from and to equal, FixedUpdate holds the platform still during the first wait.
         fromDestination = toDestination = rigidbody.position;
         
-        StartCoroutine(Movement2());
+        StartCoroutine(Movement());
 
         yield return null;
     }
 
 
-    IEnumerator Movement2()
+    IEnumerator Movement()
     {
         if (destination1 == null || destination2 == null)
         {
