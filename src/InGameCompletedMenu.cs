@@ -193,7 +193,7 @@ public class InGameCompletedMenu : RotatingMenu
 	/// </summary>
 	static float Truncate(float value, int digits)
 	{
-		double stepper = Mathf.Pow(10f, (float)digits);
+		double stepper = Mathf.Pow(10f, digits);
 		double truncated = Math.Truncate(stepper * value) / stepper;
  
 		return (float)truncated;
@@ -311,7 +311,7 @@ public class InGameCompletedMenu : RotatingMenu
 
 		foreach(string word in Enum.GetNames(typeof(Key)))
 		{
-			if (text == word.ToString ()) {
+			if (text == word) {
 				return (Key)Enum.Parse (typeof(Key), text);
 			}
 		}

@@ -164,7 +164,7 @@ public class InGamePauzedMenu : RotatingMenu
 		
 		foreach(string word in Enum.GetNames(typeof(Key)))
 		{
-			if (text == word.ToString ()) {
+			if (text == word) {
 				return (Key)Enum.Parse (typeof(Key), text);
 			}
 		}

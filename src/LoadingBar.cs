@@ -83,7 +83,7 @@ public class LoadingBar : MonoBehaviour {
 		
 		// Example: value 3.14159 with digits 2 gives mult 100, 314.159 truncated to 314, result
 		// 3.14.
-		double mult = Mathf.Pow(10.0f, (float)digits);
+		double mult = Mathf.Pow(10.0f, digits);
 		double result = System.Math.Truncate(mult * value) / mult;
 		
 		return (float) result;

@@ -127,10 +127,10 @@ public class StringLocalizer : MonoBehaviour
 
 		foreach(string s in Enum.GetNames(typeof(Key)))
 		{
-			if(text.ToString() == s.ToString())
+			if(text == s)
 			{
 				// update stringKey variable //
-				stringKey = (Key)(int) System.Enum.Parse (typeof(Key), text);
+				stringKey = (Key) System.Enum.Parse (typeof(Key), text);
 				// Return at the first match; enum names are unique, so at most one can match.
 				didTranslate = true;
 				return;

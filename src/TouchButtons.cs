@@ -60,21 +60,17 @@ public class TouchButtons : ControlScheme
 		
 		buttonSizeInPixels = Screen.height/ 4.5f;
 		
-		float x = buttonSizeInPixels;
-		downRect.height = x;
-		downRect.width = x;
+		downRect.height = buttonSizeInPixels;
+		downRect.width = buttonSizeInPixels;
 		
-		x = buttonSizeInPixels;
-		upRect.height = x;
-		upRect.width = x;
+		upRect.height = buttonSizeInPixels;
+		upRect.width = buttonSizeInPixels;
 		
-		x = buttonSizeInPixels;
-		leftRect.height = x;
-		leftRect.width = x;
+		leftRect.height = buttonSizeInPixels;
+		leftRect.width = buttonSizeInPixels;
 		
-		x = buttonSizeInPixels;
-		rightRect.height = x;
-		rightRect.width = x;
+		rightRect.height = buttonSizeInPixels;
+		rightRect.width = buttonSizeInPixels;
 		
 		// Down and up sit at the bottom right, left and right at the bottom left, staggered by
 		// fractions of button size.
